@@ -10,8 +10,8 @@
 using System.Net;
 using System.Net.NetworkInformation;
 using ZalleRia;
-using JalvizoToml;
-using PressRightLib.GenericComm;
+using Tommy;
+using static PressRightLib.GenericComm;
 
 namespace VelraTia
 {
@@ -587,7 +587,7 @@ namespace VelraTia
                 device["Type"] = (int)item.Type;
                 array.Add(device);
             }
-            root["Devices.Instrument"] = array;
+            root["Devices"]["Instrument"] = array;
 
             string? folderPath = Path.GetDirectoryName(fileName);
             try
@@ -605,7 +605,7 @@ namespace VelraTia
             var tomlFile = File.OpenWrite(fileName);
             using (StreamWriter sw = new StreamWriter(tomlFile))
             {
-                root.ToTomlString(sw);
+                root.WriteTo(sw);
             }
         }
 

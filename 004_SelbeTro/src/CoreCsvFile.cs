@@ -213,13 +213,13 @@ namespace SelbeTro
                         for (int j = 0; j < job.Phase(fase).CheckPointList.Count; j++)
                         {
                             // Every checkpoint contributes exactly two cells, setting then
-                            // measured value, so the columns line up with the header. Forza takes
-                            // Parameters[3], Ascissa takes Parameters[0], and any other type gets
+                            // measured value, so the columns line up with the header. Vertical takes
+                            // Parameters[3], Horizzontal takes Parameters[0], and any other type gets
                             // two empty cells. An index beyond curva.CheckPointValue leaves its
                             // value cell empty.
                             switch (job.Phase(fase).CheckPointList[j].Type)
                             {
-                                case CheckPoint.EnumType.Forza:
+                                case CheckPoint.EnumType.Vertical:
                                     myLine += s + $"{job.Phase(fase).CheckPointList[j].Parameters[3]}";
                                     if (j < curva.CheckPointValue.Count)
                                         myLine += s + $"{curva.CheckPointValue[j].Valore1}";
@@ -228,7 +228,7 @@ namespace SelbeTro
                                     // continue moves on to the next checkpoint, which has the same
                                     // effect as break inside this loop.
                                     continue;
-                                case CheckPoint.EnumType.Ascissa:
+                                case CheckPoint.EnumType.Horizzontal:
                                     myLine += s + $"{job.Phase(fase).CheckPointList[j].Parameters[0]}";
                                     if (j < curva.CheckPointValue.Count)
                                         myLine += s + $"{curva.CheckPointValue[j].Valore1}";
@@ -298,7 +298,7 @@ namespace SelbeTro
                 // elapsed time, X and Y.
                 for (int i = 0; i < pezzo.CurveCount(); i++)
                 {
-                    string readingNpoints = Definizioni.UnitToString(Unit.ReadingNPoints);
+                    string readingNpoints = Definizioni.UnitToString(Unit.un_sec);
                     string myHeader = $"{readingNpoints};{Definizioni.UnitToString(pezzo.Curves[i].UnitX)};{Definizioni.UnitToString(pezzo.Curves[i].UnitY)}";
                     sw.WriteLine(myHeader);
                     // Time per point in microseconds: point j is written at j*dt/1e6 seconds, so

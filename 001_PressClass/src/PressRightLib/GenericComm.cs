@@ -182,9 +182,9 @@ namespace PressRightLib
               Yinviate=0;
               DevicesList.Clear();
               RaiseStartScanning();
-              // Creates fresh sockets. The broadcast address here is only the socket's default
+              // Creates fresh sockets. The discovery address here is only the socket's default
               // target, because every probe below passes its own endpoint.
-              SocketTX.Connect(IPAddress.Broadcast, 0xFFFF);
+              SocketTX.Connect(IPAddress.Parse(MiraLix.Properties.Settings.Default.DiscoveryAddress), 0xFFFF);
               StartComm();
             }
             /// <summary>
@@ -262,7 +262,7 @@ namespace PressRightLib
                     // drained one per tick before the scan moves on.
                     if (Running) {
                         byte[] WriteBuffer = new byte[0];
-                        IPEndPoint EndPoint = new IPEndPoint(IPAddress.Broadcast, 0xFFFF);
+                        IPEndPoint EndPoint = new IPEndPoint(IPAddress.Parse(MiraLix.Properties.Settings.Default.DiscoveryAddress), 0xFFFF);
                         // Listed devices are probed one at a time at their own IP: X for isTibbo
                         // devices, Y for the others. Devices found during the broadcast phase grow
                         // the list and are probed next, before broadcasting resumes.

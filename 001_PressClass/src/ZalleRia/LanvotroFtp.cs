@@ -111,7 +111,7 @@ namespace ZalleRia
             {
                 return;
             }
-            for (int i = 1; i < t.Count; i++)
+            for (int i = 0; i < t.Count; i++)
             {
                 if (t[i].IsFolder && IsFileSincClock(t[i]))
                 {
@@ -656,7 +656,7 @@ namespace ZalleRia
             try
             {
                 string baseDir = Path.GetFullPath(string.IsNullOrEmpty(settings.BackupFolder) ? "." : settings.BackupFolder);
-                if (!Path.EndsInDirectorySeparator(baseDir))
+                if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()) && !baseDir.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
                 {
                     baseDir += Path.DirectorySeparatorChar;
                 }

@@ -2,7 +2,7 @@
  * Keeps one device scanner shared by the whole process, runs its scan to the end and finds a
  * scanned device's MAC string by IP.
  */
-using PressRightLib.GenericComm;
+using static PressRightLib.GenericComm;
 using System.Net;
 using System.Net.NetworkInformation;
 

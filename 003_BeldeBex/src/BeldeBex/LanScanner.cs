@@ -227,12 +227,12 @@ namespace BeldeBex
             // invia messaggio di scan e cerca i devices presenti sulla rete
             for (int i = 0; i < 4; i = i + 1)
             {
-                SendMessage("Y", new IPEndPoint(IPAddress.Broadcast, 65535));
+                SendMessage("Y", new IPEndPoint(IPAddress.Parse(MiraLix.Properties.Settings.Default.DiscoveryAddress), 65535));
                 WaitForResponse();
             }
             for (int i = 0; i < 4; i = i + 1)
             {
-                SendMessage("X", new IPEndPoint(IPAddress.Broadcast, 65535));
+                SendMessage("X", new IPEndPoint(IPAddress.Parse(MiraLix.Properties.Settings.Default.DiscoveryAddress), 65535));
                 WaitForResponse();
             }
             // save message for 1 second to capture all

@@ -52,7 +52,7 @@ namespace MiraLix
             bool ok = true;
             // A failure in this step sets ok but no message, so the caller gets the generic text
             // at the end. An invalid file here is skipped silently.
-            if (Settings.Default.CreaFileCsvOfPiece)
+            if (Properties.Settings.Default.CreaFileCsvOfPiece)
             {
                 // load file only if dosndt already loaded
                 if (file == null)
@@ -66,7 +66,7 @@ namespace MiraLix
 
                     // Both branches start from rootFolder\instrumentFolder; only the second
                     // appends subFolder, for example C:\out\M1\2024 with subFolder "2024".
-                    if (Settings.Default.NoSubFolderCsv)
+                    if (Properties.Settings.Default.NoSubFolderCsv)
                     {
                         path = Path.Combine(rootFolder, instrumentFolder);
                     }
@@ -86,7 +86,7 @@ namespace MiraLix
 
 
             // Unlike the per-piece step, an unreadable file here produces an explicit message.
-            if (Settings.Default.CreateFileCsvOfJob)
+            if (Properties.Settings.Default.CreateFileCsvOfJob)
             {
                 // load file only if dosndt already loaded
                 if (file == null)
@@ -119,7 +119,7 @@ namespace MiraLix
                     ok = false;
                 }
             }
-            if (Settings.Default.SendFileJson)
+            if (Properties.Settings.Default.SendFileJson)
             {
                 // load file only if dosndt already loaded
                 if (file == null)
@@ -130,7 +130,7 @@ namespace MiraLix
                 // so the catch is what turns them into a message.
                 try
                 {
-                    SendFileJson(file, Settings.Default.JsonServerIP, Settings.Default.JsonServerPort);
+                    SendFileJson(file, Properties.Settings.Default.JsonServerIP, Properties.Settings.Default.JsonServerPort);
                 }
                 catch (Exception ex)
                 {
@@ -161,9 +161,9 @@ namespace MiraLix
             {
                 string jsonString = SerializeJson(pezzo, new CsvConfig());
 
-                writer.Write(CreateStringWhitEscape(Settings.Default.BeforeJson, pezzo));
+                writer.Write(CreateStringWhitEscape(Properties.Settings.Default.BeforeJson, pezzo));
                 writer.WriteLine(jsonString);
-                writer.Write(CreateStringWhitEscape(Settings.Default.AfterJson, pezzo));
+                writer.Write(CreateStringWhitEscape(Properties.Settings.Default.AfterJson, pezzo));
                 writer.Flush();
             }
 

@@ -152,7 +152,7 @@ namespace MiraLix
 
             if (!bConfirm)
             {
-                MessageBox.Show(VelraTia.Text.GetText(VelraTia.Text.IDText.NON_SPECIFICATA_CARTELLA_DESTINAZIONE));
+                MessageBox.Show(VelraTia.Text.GetText(VelraTia.Text.IDText.InvalidFolderName));
             }
 
             // This block runs only after validation, so a rejected folder leaves every setting
@@ -235,7 +235,7 @@ namespace MiraLix
             // file exists.
             OpenFileDialog cDialog = new OpenFileDialog
             {
-                Title = VelraTia.Text.GetText(VelraTia.Text.IDText.SELEZIONA_CARTELLA),
+                Title = VelraTia.Text.GetText(VelraTia.Text.IDText.OpenFolderCreaCsvPrv),
                 ValidateNames = false,
                 CheckFileExists = false,
                 CheckPathExists = true,
@@ -244,19 +244,19 @@ namespace MiraLix
             if (cDialog.ShowDialog() == DialogResult.OK)
             {
                 // GetDirectoryName drops the trailing "Folder", so "C:\Curves\Folder" becomes
-                // "C:\Curves", which is then passed on with the INDIVIDUALE mode.
+                // "C:\Curves", which is then passed on with the CsvOgniFilePrv mode.
                 string pathFolder = Path.GetDirectoryName(cDialog.FileName);
-                (new ElaboraFilesInFolder(pathFolder, tipoFileCsv.INDIVIDUALE)).ShowDialog();
+                (new ElaboraFilesInFolder(pathFolder, tipoFileCsv.CsvOgniFilePrv)).ShowDialog();
             }
         }
 
         private void cmdCreaCSVofJob_Click(object sender, EventArgs e)
         {
             // Uses the same folder-picking approach as cmdCreaCsvFolder_Click, differing only in
-            // the title and in passing tipoFileCsv.LAVORO to ElaboraFilesInFolder.
+            // the title and in passing tipoFileCsv.CsvSingolo to ElaboraFilesInFolder.
             OpenFileDialog cDialog = new OpenFileDialog
             {
-                Title = VelraTia.Text.GetText(VelraTia.Text.IDText.SELEZIONA_CARTELLA_PER_CREARE_CSV_LAVORO),
+                Title = VelraTia.Text.GetText(VelraTia.Text.IDText.OpenFolderCreaCsvJob),
                 ValidateNames = false,
                 CheckFileExists = false,
                 CheckPathExists = true,
@@ -265,7 +265,7 @@ namespace MiraLix
             if (cDialog.ShowDialog() == DialogResult.OK)
             {
                 string pathFolder = Path.GetDirectoryName(cDialog.FileName);
-                (new ElaboraFilesInFolder(pathFolder, tipoFileCsv.LAVORO)).ShowDialog();
+                (new ElaboraFilesInFolder(pathFolder, tipoFileCsv.CsvSingolo)).ShowDialog();
             }
         }
 
