@@ -79,6 +79,24 @@ namespace AutoCopy.Tests
         }
 
         [Fact]
+        public void Saved_settings_come_back_untouched_ones_included()
+        {
+            Impostazioni.Default.ScanTime = 17;
+            Impostazioni.Default.Save();
+            Impostazioni.Default.ScanTime = 60;
+            Impostazioni.Default.Reload();
+            try
+            {
+                Assert.Equal(17, Impostazioni.Default.ScanTime);
+                Assert.Equal("127.0.0.1", Impostazioni.Default.JsonServerIP);
+            }
+            finally
+            {
+                Impostazioni.Default.Reset();
+            }
+        }
+
+        [Fact]
         public void A_transferred_file_is_exported_as_the_settings_ask_and_a_refusal_returned()
         {
             string radice = AutoCopyData.Settings.RootDestinationFolder;

@@ -15,6 +15,19 @@ namespace MiraLix.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Mono's settings provider writes a setting that was never assigned as empty, so each one
+        /// is assigned its own value before saving.
+        /// </summary>
+        public override void Save()
+        {
+            foreach (SettingsProperty property in Properties)
+            {
+                this[property.Name] = this[property.Name];
+            }
+            base.Save();
+        }
+
         [UserScopedSetting]
         [DefaultSettingValue("False")]
         public bool AutoStart
