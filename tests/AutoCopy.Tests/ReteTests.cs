@@ -225,6 +225,30 @@ namespace AutoCopy.Tests
         }
 
         [Fact]
+        public void With_AutoStart_the_transfer_starts_when_the_window_opens()
+        {
+            Impostazioni.Default.AutoStart = true;
+            var finestra = new FinestraPrincipale(Path.Combine(backup, "AutoCopy.toml"));
+            try
+            {
+                finestra.Show();
+                SynchronizationContext.SetSynchronizationContext(null);
+                for (int i = 0; i < 50 && !finestra.TrasferimentoAttivo; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.True(finestra.TrasferimentoAttivo);
+                finestra.FermaTrasferimento();
+            }
+            finally
+            {
+                Impostazioni.Default.AutoStart = false;
+                finestra.Close();
+            }
+        }
+
+        [Fact]
         public void The_main_window_cycle_backs_up_online_instruments_and_exports_their_files()
         {
             Dati.SulloStrumento(radice, "JobA/F12/C1.prv", "piece.prv");
