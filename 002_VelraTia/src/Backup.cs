@@ -68,15 +68,15 @@ namespace VelraTia
             public string LastTransferredFile { get; set; } = string.Empty;
 
             /// <summary>
-            /// Starts a 3-second one-shot timer: the Elapsed handler stops it. Each call replaces
-            /// the earlier timer.
+            /// Starts a 3-second one-shot timer: the Elapsed handler stops that same timer. Each call
+            /// replaces the earlier timer.
             /// </summary>
             public void StartTimerErrore()
             {
                 timerErrore = new System.Timers.Timer(3000);
                 timerErrore.Elapsed += (sender, e) =>
                 {
-                    timerErrore?.Stop();
+                    ((System.Timers.Timer)sender).Stop();
                     return;
                 };
                 timerErrore.Start();
@@ -220,8 +220,8 @@ namespace VelraTia
             return ValidoPerAggiunta;
         }
         /// <summary>
-        /// Unlike FormatPortName, this leaves text it does not recognize unchanged and also handles
-        /// "USB:". IPAddress.Parse throws on an "ip:" entry whose address is malformed.
+        /// Unlike FormatPortName, this leaves text it does not recognize unchanged, an "ip:" entry
+        /// whose address is malformed included, and also handles "USB:".
         /// </summary>
         private static string FormatPortNameFile(string PortaDaFile)
         {
@@ -230,9 +230,9 @@ namespace VelraTia
             string[] address = PortaDaFile.Split(':');
             if (address.Length == 2)
             {
-                if (address[0].Equals("ip", StringComparison.CurrentCultureIgnoreCase))
+                if (address[0].Equals("ip", StringComparison.CurrentCultureIgnoreCase) && IPAddress.TryParse(address[1], out IPAddress ip))
                 {
-                    porta = "IP:" + IPAddress.Parse(address[1]);
+                    porta = "IP:" + ip;
                 }
                 if (address[0].Equals("usb", StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -253,8 +253,8 @@ namespace VelraTia
         }
 
         /// <summary>
-        /// The validity check uses the normalized form, but the new entry stores CommPort exactly
-        /// as passed. An all-zero MAC marks the MAC as not known.
+        /// The validity check and the new entry both use the normalized "IP:address" form. An
+        /// all-zero MAC marks the MAC as not known.
         /// </summary>
         public static bool AddIntrument(string CommPort)
         {
@@ -266,7 +266,7 @@ namespace VelraTia
                     InstrumentName = "",
                     MAC = PhysicalAddress.Parse("00-00-00-00-00-00"),
                     Type = DeviceType.Unknow,
-                    CommPort = CommPort
+                    CommPort = FormatPortName(CommPort)
                 };
                 Instruments.Add(datiStrumento);
                 return true;
@@ -384,6 +384,7 @@ namespace VelraTia
                 var ipAddress = Instruments[i].IpAddress();
                 if (ipAddress != null)
                 {
+                    var port = Instruments[i].CommPort;
                     var Device = LanvotroIP.GetDeviceFromIP(ipAddress);
                     // Ping.Send blocks, so it runs on the thread pool to keep the awaiting caller
                     // responsive.
@@ -393,7 +394,7 @@ namespace VelraTia
                     // instrument by port, not by index, so a shifted list does not update the
                     // wrong entry.
                     if (i < Instruments.Count)
-                        UpdateInstrumentInfo(Instruments[i].CommPort, Device, Pingable.Result);
+                        UpdateInstrumentInfo(port, Device, Pingable.Result);
                 }
                 else
                 {
@@ -503,9 +504,13 @@ namespace VelraTia
                             // USB entries in the file are dropped.
                             if (TestIsValidNewPort(porta))
                             {
+                                // Keys missing from the file keep the values AddIntrument gives.
                                 var datiStrumento = new DatiPortaBackup
                                 {
                                     CommPort = porta,
+                                    FolderName = "",
+                                    InstrumentName = "",
+                                    MAC = PhysicalAddress.Parse("00-00-00-00-00-00"),
                                 };
                                 if (data["Folder"].HasValue) datiStrumento.FolderName = data["Folder"].AsString;
                                 if (data["Name"].HasValue)
@@ -611,8 +616,8 @@ namespace VelraTia
 
         /// <summary>
         /// LastError is cleared even when the call is skipped because a backup is already running.
-        /// Annulla and BackupRunning go back to false once the worker thread finishes. If the port
-        /// matches no instrument, nothing is copied.
+        /// Annulla and BackupRunning go back to false once the worker thread finishes, also when it
+        /// throws. If the port matches no instrument, nothing is copied.
         /// </summary>
         public static async Task BackupInstrumentAsync(string port)
         {
@@ -621,13 +626,19 @@ namespace VelraTia
             {
                 Annulla = false;
                 BackupRunning = true;
-                DatiPortaBackup? dati = DatiPerBackup(port);
-                if (dati!=null)
+                try
                 {
-                    await Task.Run(() => { BackupInstrument(dati); });
+                    DatiPortaBackup? dati = DatiPerBackup(port);
+                    if (dati!=null)
+                    {
+                        await Task.Run(() => { BackupInstrument(dati); });
+                    }
                 }
-                Annulla = false;
-                BackupRunning = false;
+                finally
+                {
+                    Annulla = false;
+                    BackupRunning = false;
+                }
             }
         }
 

@@ -97,7 +97,7 @@ namespace VelraTia
                 case IDText.OkButton: return "&OK";
                 case IDText.BoxDataExport: return "Export data";
                 case IDText.AutoCreaCsvPrv: return "Create a CSV file for &all new transferred files";
-                case IDText.AutoCreaCsvJob: return "Aggiungi una riga al file CSV del lavoro per &tutti i nuovi file";
+                case IDText.AutoCreaCsvJob: return "Add a line to the job CSV file for all new &transferred files";
                 case IDText.AutoSendJson: return "Send &Json data over TCP";
                 case IDText.BeforeJson: return "Text &before Json:";
                 case IDText.AfterJson: return "Text &after Json:";

@@ -1,6 +1,7 @@
 /*
- * Modal dialog that edits the caller's CsvConfig object in place: on load the opPuntiCurva
- * checkbox shows CreaFileCsv, and OK copies the checkbox back and closes with DialogResult.OK.
+ * Modal dialog that edits the caller's CsvConfig object in place: on load checkBox1 shows
+ * CreaFileCsv and opPuntiCurva shows PuntiCurva, and OK copies the checkboxes back and closes with
+ * DialogResult.OK.
  */
 namespace SelbeTro
 {
@@ -37,13 +38,15 @@ namespace SelbeTro
         private bool AcceptData()
         {
             bool result = true;
-            Config.CreaFileCsv = opPuntiCurva.Checked;
+            Config.CreaFileCsv = checkBox1.Checked;
+            Config.PuntiCurva = opPuntiCurva.Checked;
             return result;
         }
 
         private void FillData()
         {
-            opPuntiCurva.Checked = Config.CreaFileCsv;
+            checkBox1.Checked = Config.CreaFileCsv;
+            opPuntiCurva.Checked = Config.PuntiCurva;
         }
 
 

@@ -1,7 +1,7 @@
 /*
  * Holds the CSV options shared between the settings dialog and CoreCsvFile. They cover whether to
  * create a file per measurement, whether to include curve points, and a TCP target. CoreCsvFile
- * reads only PuntiCurva, and the dialog edits only CreaFileCsv.
+ * reads only PuntiCurva, and the dialog edits CreaFileCsv and PuntiCurva.
  */
 using System.Net;
 

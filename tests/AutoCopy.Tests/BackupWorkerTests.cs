@@ -36,6 +36,11 @@ namespace AutoCopy.Tests
             Assert.True(BackupWorker.RemoveIntrument("IP:10.0.0.1"));
             Assert.False(BackupWorker.RemoveIntrument("IP:10.0.0.1"));
             Assert.Empty(BackupWorker.Instruments);
+
+            // A bare address is kept in the IP form, so it can be backed up and is not added twice.
+            Assert.True(BackupWorker.AddIntrument("10.0.0.5"));
+            Assert.Equal("10.0.0.5", BackupWorker.Instruments[0].IpAddress());
+            Assert.False(BackupWorker.AddIntrument("IP:10.0.0.5"));
         }
 
         [Fact]
@@ -69,6 +74,13 @@ namespace AutoCopy.Tests
             Assert.Equal("/srv/backup", AutoCopyData.Settings.RootDestinationFolder);
             Assert.False(AutoCopyData.Settings.MoveFiles);
             Assert.False(AutoCopyData.Settings.NoSubFolder1);
+
+            // An entry with no MAC, folder or name is loaded and saved again.
+            File.WriteAllText(toml, "[[Devices.Instrument]]\nPort = \"IP:10.0.0.3\"\n");
+            BackupWorker.LoadSettings(toml);
+            BackupWorker.SaveSettings(toml);
+            BackupWorker.LoadSettings(toml);
+            Assert.Equal("", Assert.Single(BackupWorker.Instruments).MACstring);
 
             BackupWorker.LoadSettings(toml + ".missing");
             Assert.Empty(BackupWorker.Instruments);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using JalvoTia;
 using PressClass;
 using RenveZo;
@@ -54,6 +55,7 @@ namespace AutoCopy.Tests
             Assert.Equal(Unit.un_kN, curva.UnitY);
             Assert.Equal(8.5f, curva.PeakValueY);
             Assert.Equal(12.5f, curva.PeakValueX);
+            // Each measure comes from its checkpoint's own slot (0 and 2), past the unused slot 1.
             Assert.Equal(new[] { 4.5f, 6.5f }, curva.CheckPointValue.Select(v => v.Valore1));
             Assert.Equal(new[] { 0f, 1.5f, 3f }, curva.Points.Select(p => p.X));
             Assert.Equal(7f, file.Curves[1].PeakValueY);
@@ -115,6 +117,20 @@ namespace AutoCopy.Tests
 
             Assert.False(CoreCsvFile.AddMainDataToCsv(file, 1, Path.Combine(csv, "missing", "job.csv")));
             Assert.EndsWith(Path.Combine(csv, "missing", "job.csv"), CoreCsvFile.lastError);
+        }
+
+        [Fact]
+        public void The_csv_options_dialog_stores_the_enable_box_as_CreaFileCsv()
+        {
+            var config = new CsvConfig();
+            using (var dialogo = new ConfiguraFileCsv(config))
+            {
+                dialogo.Show();
+                ((CheckBox)dialogo.Controls["boxFolder"].Controls["checkBox1"]).Checked = true;
+                ((Button)dialogo.Controls["btnOK"]).PerformClick();
+            }
+            Assert.True(config.CreaFileCsv);
+            Assert.False(config.PuntiCurva);
         }
 
         [Fact]

@@ -5,11 +5,14 @@ using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BeldeBex;
+using CallaNo;
 using MiraLix;
+using PressRightLib;
 using RenveZo;
 using VelraTia;
 using Xunit;
@@ -65,6 +68,52 @@ namespace AutoCopy.Tests
         }
 
         [Fact]
+        public void Discovery_goes_on_past_a_reply_it_cannot_read()
+        {
+            Impostazioni.Default.DiscoveryAddress = "127.0.0.4";
+            using (var strumento = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.4"), 65535)))
+            {
+                strumento.Client.ReceiveTimeout = 5000;
+                var ricerca = new GenericComm.LanvotroNetPort();
+                var fine = new ManualResetEvent(false);
+                ricerca.Completed += (s, e) => fine.Set();
+                ricerca.StartList();
+                var mittente = new IPEndPoint(IPAddress.Any, 0);
+                strumento.Receive(ref mittente);
+                byte[] risposta = Encoding.ASCII.GetBytes("B0.4.x.1.2.3/127.0.0.4/12/0/Own/PR");
+                strumento.Send(risposta, risposta.Length, mittente);
+                Assert.True(fine.WaitOne(5000));
+                Assert.Empty(ricerca.Devices);
+            }
+
+            var socket = new SocketUDP();
+            socket.Connect(IPAddress.Loopback, 65535);
+            socket.Close();
+            Assert.False(socket.IsOpen);
+        }
+
+        [Fact]
+        public void Closing_the_chooser_while_its_scan_reports_does_not_hang()
+        {
+            var chiuso = new ManualResetEvent(false);
+            var finestra = new Thread(() =>
+            {
+                using (var scelta = new SceltaStrumento { PortaEthernet = true })
+                {
+                    scelta.Show();
+                    // The scan reports while this thread pumps no messages, then the close waits for it.
+                    Thread.Sleep(500);
+                    scelta.Close();
+                }
+                chiuso.Set();
+            });
+            finestra.IsBackground = true;
+            finestra.SetApartmentState(ApartmentState.STA);
+            finestra.Start();
+            Assert.True(chiuso.WaitOne(10000));
+        }
+
+        [Fact]
         public void The_chooser_scan_lists_the_stand_in()
         {
             var scanner = new LanScanner();
@@ -96,6 +145,9 @@ namespace AutoCopy.Tests
             Assert.True(voce.IsFile);
             Assert.Equal(5, voce.Size);
             Assert.Equal(File.GetLastWriteTime(Path.Combine(radice, "Job 1", "a.prv")).ToString("yyMMddHHmm"), voce.ModifyDate.ToString("yyMMddHHmm"));
+            // Listed as 12:30AM.
+            File.SetLastWriteTime(Path.Combine(radice, "Job 1", "a.prv"), new DateTime(2026, 3, 4, 0, 30, 0));
+            Assert.Equal(new DateTime(2026, 3, 4, 0, 30, 0), Assert.Single(client.GetList("/Job 1/")).ModifyDate);
 
             Assert.True(client.Download("/Job 1/a.prv", locale + "2"));
             Assert.Equal("12345", File.ReadAllText(locale + "2"));
@@ -181,6 +233,27 @@ namespace AutoCopy.Tests
             }
             Assert.Equal(1, trasferiti);
             Assert.False(BackupWorker.BackupRunning);
+
+            // A backup that throws still ends the run.
+            EventHandler<BackupWorker.NewfiletransferedEventArgs> guasto = (s, e) => throw new IOException("network down");
+            BackupWorker.NewFileTransferred += guasto;
+            try
+            {
+                await Assert.ThrowsAsync<IOException>(() => BackupWorker.BackupInstrumentAsync("IP:127.0.0.1"));
+            }
+            finally
+            {
+                BackupWorker.NewFileTransferred -= guasto;
+            }
+            Assert.False(BackupWorker.BackupRunning);
+
+            // A copier stopped mid-walk starts its next backup from the root.
+            string altro = Dati.NuovaCartella();
+            var copiatore = new LanvotroFtp("", Mac, "127.0.0.1");
+            copiatore.FileTransferred += (s, e) => copiatore.CancelBackup();
+            copiatore.Backup(Modo(altro, false));
+            copiatore.Backup(Modo(altro, false));
+            Assert.Equal(2, Directory.GetFiles(altro, "*.prv", SearchOption.AllDirectories).Length);
         }
 
         [Fact]
@@ -204,22 +277,21 @@ namespace AutoCopy.Tests
                 Assert.StartsWith("\x02Press 4\n{", testo);
                 Assert.EndsWith("}" + Environment.NewLine + "\x03", testo);
                 Assert.Contains("\"SerialNumber\":\"A\\\"12\"", testo);
+
+                // A file that cannot be read is refused, not sent.
+                Impostazioni.Default.SendFileJson = true;
+                Impostazioni.Default.JsonServerPort = porta;
+                string rotto = Path.Combine(backup, "C2.prv");
+                File.WriteAllText(rotto, "not curve data");
+                Assert.Equal("The file " + rotto + " could not be opened", AutoCopyCore.EstraiDatiNuovoFile(null, rotto, backup, "x", "", "C2"));
+                server.Stop();
+                Assert.NotEqual("", AutoCopyCore.EstraiDatiNuovoFile(null, Dati.File("piece.prv"), backup, "x", "", "piece"));
             }
             finally
             {
                 server.Stop();
                 Impostazioni.Default.BeforeJson = "";
                 Impostazioni.Default.AfterJson = "";
-            }
-
-            Impostazioni.Default.SendFileJson = true;
-            Impostazioni.Default.JsonServerPort = porta;
-            try
-            {
-                Assert.NotEqual("", AutoCopyCore.EstraiDatiNuovoFile(null, Dati.File("piece.prv"), backup, "x", "", "piece"));
-            }
-            finally
-            {
                 Impostazioni.Default.SendFileJson = false;
             }
         }

@@ -152,9 +152,11 @@ namespace BeldeBex {
                                     int m;
                                     if (int.TryParse(dt_hms[0], out h) && int.TryParse(dt_hms[1].Substring(0, 2), out m)) {
                                         // A PM hour below 12 gains 12, so 12PM stays 12 and 3PM
-                                        // becomes 15.
+                                        // becomes 15, while 12AM becomes 0.
                                         if (ampm.Equals("PM", StringComparison.CurrentCultureIgnoreCase)) {
                                             if (h < 12) h += 12;
+                                        } else if (h == 12) {
+                                            h = 0;
                                         }
                                         dt_hour = h;
                                         dt_minute = m;
@@ -237,7 +239,7 @@ namespace BeldeBex {
                             fti.IsFolder = false;
                             fti.IsSymlink = false;
                             fti.Name = cap[col_filename];
-                            if (col_type < cap.Length) {
+                            if (col_type >= 0 && col_type < cap.Length) {
                                 // Only a type value equal to file sets IsFile; this parser never
                                 // sets IsFolder.
                                 if (cap[col_type].Trim().Equals("file", StringComparison.CurrentCultureIgnoreCase)) {
@@ -248,10 +250,10 @@ namespace BeldeBex {
                                 }
                             }
                             long s;
-                            if (col_size < cap.Length && long.TryParse(cap[col_size], out s)) {
+                            if (col_size >= 0 && col_size < cap.Length && long.TryParse(cap[col_size], out s)) {
                                 fti.Size = s;
                             }
-                            if (col_date < cap.Length) {
+                            if (col_date >= 0 && col_date < cap.Length) {
                                 // The date cell must split on spaces into exactly a date and a
                                 // time; otherwise ModifyDate keeps its default value.
                                 string[] date_time = cap[col_date].Trim().Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
@@ -265,12 +267,11 @@ namespace BeldeBex {
                                         int w;
                                         // Because of the swapped constructor arguments below, the
                                         // first date part becomes the month and the second part
-                                        // plus one becomes the day. The third part is used as a
-                                        // full year, and unparsable parts keep the defaults set
-                                        // above.
+                                        // the day. The third part is used as a full year, and
+                                        // unparsable parts keep the defaults set above.
                                         if (int.TryParse(dt_ymd[1], out u) && int.TryParse(dt_ymd[0], out v) && int.TryParse(dt_ymd[2], out w)) {
                                             dt_year = w;
-                                            dt_month = u + 1;
+                                            dt_month = u;
                                             dt_day = v;
                                         }
                                         int h;
@@ -307,11 +308,11 @@ namespace BeldeBex {
                 ftpRequest.Method = "LIST";
                 ftpRequest.KeepAlive = KeepAlive;
                 ftpRequest.Credentials = new NetworkCredential(User, Password);
-                FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-                string res = reader.ReadToEnd();
-                reader.Close();
-                response.Close();
+                string res;
+                using (FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream())) {
+                    res = reader.ReadToEnd();
+                }
                 return TraduciLineeDIR1(res);
             } catch (Exception) {
                 return null;
@@ -350,8 +351,8 @@ namespace BeldeBex {
             ftpRequest.UsePassive = true;
             ftpRequest.KeepAlive = this.KeepAlive;
             ftpRequest.Method = "RETR";
-            FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
-            Stream ftpStream = response.GetResponseStream();
+            using (FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse())
+            using (Stream ftpStream = response.GetResponseStream())
             using (FileStream fs = new FileStream(localFile, FileMode.Create)) {
                 byte[] buffer = new byte[bufferSize];
                 int readCount;
@@ -361,8 +362,6 @@ namespace BeldeBex {
                     fs.Write(buffer, 0, readCount);
                 }
             }
-            ftpStream.Close();
-            response.Close();
             return true;
         }
 

@@ -225,36 +225,40 @@ namespace PressRightLib
                 try { SocketTX.ReadBytes(ref ReadTemp, 1, ref EndPointIn); }
                 catch (Exception ex) { }
                 if (ReadTemp.Length != 0) {
-                    // A reply is a tag byte followed by '/'-separated ASCII fields. Field 0 is the
-                    // MAC as dot-separated decimal bytes, and fields 4 and 5 are the owner and
-                    // device type. For example "A0.4.163.1.2.3/a/b/c/Own/Dev" splits into six
-                    // parts and adds MAC 00-04-A3-01-02-03 with isTibbo true and all versions 0.
-                    if (ReadTemp[0] == Convert.ToByte('A')) {
-                        string[] Parti = System.Text.Encoding.ASCII.GetString(ReadTemp, 1, ReadTemp.Length - 1).Split('/');
-                        if (Parti.Length > 5) {
-                            byte[] MACa = Array.ConvertAll(Parti[0].Split('.'), byte.Parse);
-                            AddNewDevice(new PhysicalAddress(MACa), EndPointIn.Address.ToString(), true, Parti[4], Parti[5],0,0,0);
+                    // A reply whose MAC or numbers do not parse is dropped, and the scan goes on.
+                    try {
+                        // A reply is a tag byte followed by '/'-separated ASCII fields. Field 0 is the
+                        // MAC as dot-separated decimal bytes, and fields 4 and 5 are the owner and
+                        // device type. For example "A0.4.163.1.2.3/a/b/c/Own/Dev" splits into six
+                        // parts and adds MAC 00-04-A3-01-02-03 with isTibbo true and all versions 0.
+                        if (ReadTemp[0] == Convert.ToByte('A')) {
+                            string[] Parti = System.Text.Encoding.ASCII.GetString(ReadTemp, 1, ReadTemp.Length - 1).Split('/');
+                            if (Parti.Length > 5) {
+                                byte[] MACa = Array.ConvertAll(Parti[0].Split('.'), byte.Parse);
+                                AddNewDevice(new PhysicalAddress(MACa), EndPointIn.Address.ToString(), true, Parti[4], Parti[5],0,0,0);
+                            }
+                        }
+                        // 'B' replies also carry firmware in field 2, plus build in field 6 and
+                        // hardware in field 7 when at least eight fields are present. So
+                        // "B0.4.163.1.2.3/a/12/b/Own/Dev/345/2" gives verFirm 12, numBuild 345 and
+                        // Hardware 2, while a six- or seven-field reply leaves build and hardware at
+                        // 0.
+                        if (ReadTemp[0] == Convert.ToByte('B'))
+                        {
+                            string[] Parti = System.Text.Encoding.ASCII.GetString(ReadTemp, 1, ReadTemp.Length - 1).Split('/');
+                            if (Parti.Length > 7)
+                            {
+                                byte[] MACa = Array.ConvertAll(Parti[0].Split('.'), byte.Parse);
+                                AddNewDevice(new PhysicalAddress(MACa), EndPointIn.Address.ToString(), false, Parti[4], Parti[5], Convert.ToInt16(Parti[2]),Convert.ToInt16(Parti[6]), Convert.ToInt16(Parti[7]));
+                            }
+                            else if (Parti.Length > 5)
+                            {
+                                byte[] MACa = Array.ConvertAll(Parti[0].Split('.'), byte.Parse);
+                                AddNewDevice(new PhysicalAddress(MACa), EndPointIn.Address.ToString(), false, Parti[4], Parti[5], Convert.ToInt16(Parti[2]), 0,0);
+                            }
                         }
                     }
-                    // 'B' replies also carry firmware in field 2, plus build in field 6 and
-                    // hardware in field 7 when at least eight fields are present. So
-                    // "B0.4.163.1.2.3/a/12/b/Own/Dev/345/2" gives verFirm 12, numBuild 345 and
-                    // Hardware 2, while a six- or seven-field reply leaves build and hardware at
-                    // 0.
-                    if (ReadTemp[0] == Convert.ToByte('B'))
-                    {
-                        string[] Parti = System.Text.Encoding.ASCII.GetString(ReadTemp, 1, ReadTemp.Length - 1).Split('/');
-                        if (Parti.Length > 7)
-                        {
-                            byte[] MACa = Array.ConvertAll(Parti[0].Split('.'), byte.Parse);
-                            AddNewDevice(new PhysicalAddress(MACa), EndPointIn.Address.ToString(), false, Parti[4], Parti[5], Convert.ToInt16(Parti[2]),Convert.ToInt16(Parti[6]), Convert.ToInt16(Parti[7]));
-                        }
-                        else if (Parti.Length > 5)
-                        {
-                            byte[] MACa = Array.ConvertAll(Parti[0].Split('.'), byte.Parse);
-                            AddNewDevice(new PhysicalAddress(MACa), EndPointIn.Address.ToString(), false, Parti[4], Parti[5], Convert.ToInt16(Parti[2]), 0,0);
-                        }
-                    }
+                    catch (Exception ex) { }
                 }
                 else
                 {

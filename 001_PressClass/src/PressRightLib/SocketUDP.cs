@@ -44,9 +44,9 @@ namespace PressRightLib
             SockArgs.RemoteEndPoint = EndPoint;
             SockArgs.Completed += (s, e) => { WaitEvent.Set(); };
             SockArgs.SetBuffer(buffer, 0, count);
-            socket.SendToAsync(SockArgs);
-            // Waits at most 10 ms for the Completed callback, then returns whether or not the send
-            // has finished.
+            if (!socket.SendToAsync(SockArgs)) WaitEvent.Set();
+            // Waits at most 10 ms for the Completed callback, or none when the send completed at
+            // once, then returns whether or not the send has finished.
             WaitEvent.WaitOne(10);
         }
 
@@ -59,11 +59,13 @@ namespace PressRightLib
         {
             Stopwatch ST = Stopwatch.StartNew();
             // Each Receive can itself wait a full _ReadTimeout, so the exception can come up to
-            // about twice the timeout after the call. The socket is replaced before throwing.
+            // about twice the timeout after the call. The socket is closed and replaced by a new
+            // broadcast-enabled one before throwing.
             if (socket != null) while (BufferTemp.Count == 0) {
                 Receive(ref EndPoint);
                 if (ST.ElapsedMilliseconds > _ReadTimeout) {
-                    socket = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, ProtocolType.Udp);
+                    socket.Dispose();
+                    socket = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, ProtocolType.Udp) { EnableBroadcast = true };
                     throw new TimeoutException("ReadByte timeout in SocketUDP Exception");
                 }
             }
@@ -80,7 +82,8 @@ namespace PressRightLib
                 if(BufferTemp.Count == 0) Receive(ref EndPoint);
                 if (BufferTemp.Count > 0) Buffer[I++] = BufferTemp.Dequeue();
                 if (ST.ElapsedMilliseconds > _ReadTimeout) {
-                    socket = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, ProtocolType.Udp);
+                    socket.Dispose();
+                    socket = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, ProtocolType.Udp) { EnableBroadcast = true };
                     throw new TimeoutException("ReadByte in SocketUDP Exception");
                 }
             }
@@ -117,6 +120,8 @@ namespace PressRightLib
         public void Close()
         {
             if(socket != null) socket.Dispose();
+            socket = null;
+            noCoreSocket?.Close();
             noCoreSocket = null;
         }
 
@@ -124,14 +129,14 @@ namespace PressRightLib
 
         void Receive(ref IPEndPoint EndPoint)
         {
-            // The callback sets WaitEvent. After at most _ReadTimeout, the bytes received so far
-            // are queued, which may be none.
+            // The callback sets WaitEvent, and so does a receive that completes at once. After at
+            // most _ReadTimeout, the bytes received so far are queued, which may be none.
             ManualResetEvent WaitEvent = new ManualResetEvent(false);
             SocketAsyncEventArgs sae = new SocketAsyncEventArgs();
             sae.RemoteEndPoint = EndPoint;
             sae.SetBuffer(ReciveBuffer, 0, ReciveBuffer.Length);
             sae.Completed += (s, e) => { WaitEvent.Set(); };
-            socket.ReceiveFromAsync(sae);
+            if (!socket.ReceiveFromAsync(sae)) WaitEvent.Set();
             WaitEvent.WaitOne(_ReadTimeout);
             for (int I = 0; I < sae.BytesTransferred; I++) BufferTemp.Enqueue(sae.Buffer.ElementAt(sae.Offset + I));
         }

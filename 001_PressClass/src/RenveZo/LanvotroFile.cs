@@ -188,12 +188,15 @@ public sealed class LanvotroFile : Piece
                 ContactPosition = Convert.ToSingle(TryGet(() => multi.ContactPosition, 0d))
             };
 
-            // Checkpoint measures are matched by position to the checkpoints of the same-numbered
-            // phase in the first job. With no jobs or no matching phase, none are added.
+            // Checkpoint measures are read from the source slots of the same-numbered phase in
+            // the first job, skipping the slots ConvertPhase skips, so they pair by position with
+            // that phase's CheckPointList. With no jobs or no matching phase, none are added.
             var destinationPhase = Jobs.Count > 0 ? Jobs[0].Phase(singleSource.PhaseNumber) : null;
-            var checkPointCount = destinationPhase?.CheckPointList.Count ?? 0;
-            for (var enumType = 0; enumType < checkPointCount; ++enumType)
+            var sourcePhase = destinationPhase == null ? null : TryGet(() => source.JobOfMachine(0).PhaseList[destinationPhase.Id - 1], (PressRightPhase?)null);
+            for (var enumType = 0; enumType < TryGet(() => sourcePhase.CheckPointCount, 0); ++enumType)
             {
+                var data = TryGet(() => sourcePhase.GetCheckPoint(enumType), (CheckPointData?)null);
+                if (data == null || data.Type == CheckPointData.CheckPointType.NotUsed) continue;
                 curve.CheckPointValue.Add(new CheckPointMeasure
                 {
                     Valore1 = Convert.ToSingle(TryGet(() => multi.Value1CheckPoint(enumType), 0d)),

@@ -75,7 +75,7 @@ namespace ZalleRia
         }
 
         /// <summary>
-        /// Runs until one full pass of the tree is done: Work clears itemsRoot only after the last
+        /// Runs one full pass of the tree from the root: Work clears itemsRoot only after the last
         /// root item, and that ends the loop. A cancel takes effect only after the Work unit in
         /// progress.
         /// </summary>
@@ -85,6 +85,11 @@ namespace ZalleRia
             // Kept on the instance because name building, CopiaFile and the copy-mode checks read
             // these settings throughout the walk.
             this.settings = settings;
+            // A pass cut short by a cancel leaves its lists filled, so every pass starts from the
+            // root.
+            itemsRoot.Clear();
+            foldersJob.Clear();
+            itemsJob.Clear();
             indexCartelleLavori = -1;
             indexCartelleFasi = -1;
             indexCurve = -1;
@@ -453,7 +458,8 @@ namespace ZalleRia
         /// folder&gt;[/&lt;sub-folders&gt;]/&lt;name&gt;.&lt;fileExt&gt; and returns its parts
         /// through the out parameters for the FileTransferred event. The instrument folder falls
         /// back from the user folder to the sanitised instrument name in the file, then to the MAC
-        /// string. If all three are empty, the result is an empty string, which CopiaFile rejects.
+        /// string. If all three are empty, or the suffixes (1) to (1000) are all taken, the result
+        /// is an empty string, which CopiaFile rejects.
         /// </summary>
         private string CalcolaNomeFileSpostato(CurveInfo info, FileDataBasic dati, string fileExt
             , out string instrumentFolder
@@ -597,7 +603,7 @@ namespace ZalleRia
                     };
                 }
             }
-            return fileNewName;
+            return err ? fileNewName : "";
         }
 
 

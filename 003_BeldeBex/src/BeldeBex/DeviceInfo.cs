@@ -50,7 +50,11 @@ namespace BeldeBex
                 if (parti.Length == 2)
                 {
                     string chiave = parti[0].Trim().Trim('"');
-                    string valore = parti[1].Trim().Trim('"');
+                    // Only the one pair of quotes SalvaDati writes is removed, so quotes that
+                    // belong to the description stay.
+                    string valore = parti[1].Trim();
+                    if (valore.Length >= 2 && valore[0] == '"' && valore[valore.Length - 1] == '"')
+                        valore = valore.Substring(1, valore.Length - 2);
                     dispositivi[chiave] = valore;
                 }
             }

@@ -2,10 +2,10 @@
  * Dialog that lists instruments in a grid and returns the chosen one through Porta and MacAddress.
  * On load it reads the saved descriptions and adds a row for manual IP entry. When PortaEthernet
  * is set it also starts LanScanner, and a 400 ms timer restarts the scan every 8 s. Scanner events
- * arrive on the scan thread and are marshalled with Invoke: a new device adds a row unless its MAC
- * already has one, and each finished scan removes the rows whose MAC did not answer. Each row's
- * Tag carries its identity, which btnOK_Click turns into the result, and closing unsubscribes and
- * waits for a running scan.
+ * arrive on the scan thread and are marshalled with BeginInvoke: a new device adds a row unless
+ * its MAC already has one, and each finished scan removes the rows whose MAC did not answer. Each
+ * row's Tag carries its identity, which btnOK_Click turns into the result, and closing unsubscribes
+ * and waits for a running scan.
  */
 using BeldeBex;
 using Microsoft.VisualBasic;
@@ -77,8 +77,8 @@ namespace CallaNo
             // once closing has begun, the result of the pass is ignored.
             if (!ChiudiForm)
             {
-                // Usa Invoke per aggiornare la ListView nel thread della UI
-                Invoke(new Action(() =>
+                // Usa BeginInvoke per aggiornare la ListView nel thread della UI
+                BeginInvoke(new Action(() =>
                 {
                     RemoveNonExistingEthernetDevices();
                 }));
@@ -88,11 +88,11 @@ namespace CallaNo
 
         private void Ethernet_NewDevice(object sender, LanScanner.LanDeviceInfo e)
         {
-            // Usa Invoke per aggiornare la ListView nel thread della UI
-            Invoke(new Action(() =>
+            // Usa BeginInvoke per aggiornare la ListView nel thread della UI
+            BeginInvoke(new Action(() =>
             {
-                // Invoke blocks the scan thread until the row is added, so rows appear in the
-                // order the replies are parsed.
+                // BeginInvoke does not wait for the UI thread, which may be waiting for the scan
+                // in StopScan; rows still appear in the order the replies are parsed.
                 NewEthernetDevice(e);
             }));
         }
@@ -385,8 +385,8 @@ namespace CallaNo
             timer1.Enabled = false;
             if (PortaEthernet)
             {
-                // Handlers are removed before StopScan, so events raised after this point do not
-                // Invoke onto the UI thread while it waits in Join.
+                // Handlers are removed before StopScan, so events raised after this point post
+                // nothing to the UI thread while it waits in Join.
                 Ethernet.NewDevice -= Ethernet_NewDevice;
                 Ethernet.Completed -= Ethernet_Completed;
             }

@@ -127,14 +127,22 @@ namespace MiraLix
                     file = new LanvotroFile(fullName);
                 }
                 // SendFileJson throws on connection or write errors rather than returning false,
-                // so the catch is what turns them into a message.
-                try
+                // so the catch is what turns them into a message. An unreadable file is not sent.
+                if (file?.DataValid == true)
                 {
-                    SendFileJson(file, Properties.Settings.Default.JsonServerIP, Properties.Settings.Default.JsonServerPort);
+                    try
+                    {
+                        SendFileJson(file, Properties.Settings.Default.JsonServerIP, Properties.Settings.Default.JsonServerPort);
+                    }
+                    catch (Exception ex)
+                    {
+                        result = ex.Message;
+                        ok = false;
+                    }
                 }
-                catch (Exception ex)
+                else
                 {
-                    result = ex.Message;
+                    result = "The file " + fullName + " could not be opened";
                     ok = false;
                 }
             }

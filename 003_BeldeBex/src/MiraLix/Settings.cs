@@ -224,8 +224,8 @@ namespace MiraLix
         {
             // Shown modally with a fresh CsvConfig instance; nothing from that dialog is read back
             // here.
-            ConfiguraFileCsv csv = new ConfiguraFileCsv(new CsvConfig());
-            csv.ShowDialog();
+            using (ConfiguraFileCsv csv = new ConfiguraFileCsv(new CsvConfig()))
+                csv.ShowDialog();
         }
 
         private void cmdCreaCsvFolder_Click(object sender, EventArgs e)
@@ -246,7 +246,8 @@ namespace MiraLix
                 // GetDirectoryName drops the trailing "Folder", so "C:\Curves\Folder" becomes
                 // "C:\Curves", which is then passed on with the CsvOgniFilePrv mode.
                 string pathFolder = Path.GetDirectoryName(cDialog.FileName);
-                (new ElaboraFilesInFolder(pathFolder, tipoFileCsv.CsvOgniFilePrv)).ShowDialog();
+                using (var elabora = new ElaboraFilesInFolder(pathFolder, tipoFileCsv.CsvOgniFilePrv))
+                    elabora.ShowDialog();
             }
         }
 
@@ -265,7 +266,8 @@ namespace MiraLix
             if (cDialog.ShowDialog() == DialogResult.OK)
             {
                 string pathFolder = Path.GetDirectoryName(cDialog.FileName);
-                (new ElaboraFilesInFolder(pathFolder, tipoFileCsv.CsvSingolo)).ShowDialog();
+                using (var elabora = new ElaboraFilesInFolder(pathFolder, tipoFileCsv.CsvSingolo))
+                    elabora.ShowDialog();
             }
         }
 
