@@ -190,9 +190,9 @@ public sealed class LanvotroFile : Piece
 
             // Checkpoint measures are read from the source slots of the same-numbered phase in
             // the first job, skipping the slots ConvertPhase skips, so they pair by position with
-            // that phase's CheckPointList. With no jobs or no matching phase, none are added.
-            var destinationPhase = Jobs.Count > 0 ? Jobs[0].Phase(singleSource.PhaseNumber) : null;
-            var sourcePhase = destinationPhase == null ? null : TryGet(() => source.JobOfMachine(0).PhaseList[destinationPhase.Id - 1], (PressRightPhase?)null);
+            // the CheckPointList that AddJobs built from that phase. With no matching phase, none
+            // are added.
+            var sourcePhase = TryGet(() => source.JobOfMachine(0).PhaseList[singleSource.PhaseNumber - 1], (PressRightPhase?)null);
             for (var enumType = 0; enumType < TryGet(() => sourcePhase.CheckPointCount, 0); ++enumType)
             {
                 var data = TryGet(() => sourcePhase.GetCheckPoint(enumType), (CheckPointData?)null);
