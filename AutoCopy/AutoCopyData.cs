@@ -18,7 +18,7 @@ namespace VelraTia
             /// True: files are moved and renamed; false: copied with the instrument's folders.
             /// </summary>
             public bool MoveFiles { get; set; } = true;
-            public bool NoSubFolder1 { get; set; } = true;
+            public bool NoSubFolder { get; set; } = true;
         }
     }
 }

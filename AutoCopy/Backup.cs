@@ -493,7 +493,7 @@ namespace VelraTia
                     if (input["AutoCopy"]["MoveFile"].HasValue)
                         AutoCopyData.Settings.MoveFiles = input["AutoCopy"]["MoveFile"].AsBoolean;
                     if (input["AutoCopy"]["NoSubFolder"].HasValue)
-                        AutoCopyData.Settings.NoSubFolder1 = input["AutoCopy"]["NoSubFolder"].AsBoolean;
+                        AutoCopyData.Settings.NoSubFolder = input["AutoCopy"]["NoSubFolder"].AsBoolean;
 
                     foreach (TomlTable data in input["Devices"]["Instrument"])
                     {
@@ -579,7 +579,7 @@ namespace VelraTia
             TomlTable root = new TomlTable();
             root["AutoCopy"]["DestinationFolder"] = AutoCopyData.Settings.RootDestinationFolder;
             root["AutoCopy"]["MoveFile"] = AutoCopyData.Settings.MoveFiles;
-            root["AutoCopy"]["NoSubFolder"] = AutoCopyData.Settings.NoSubFolder1;
+            root["AutoCopy"]["NoSubFolder"] = AutoCopyData.Settings.NoSubFolder;
             TomlArray array = new();
             array.IsTableArray = true;
             foreach (var item in Instruments)
@@ -675,7 +675,7 @@ namespace VelraTia
                 LanvotroFtp.Settings s = new LanvotroFtp.Settings();
                 s.BackupFolder = AutoCopyData.Settings.RootDestinationFolder;
                 s.Sposta = AutoCopyData.Settings.MoveFiles;
-                s.NoSubFolder = AutoCopyData.Settings.NoSubFolder1;
+                s.NoSubFolder = AutoCopyData.Settings.NoSubFolder;
 
                 copiatore = new LanvotroFtp(DeviceBackup.FolderName, DeviceBackup.MAC, address);
                 copiatore.NewError += Copiatore_NewError;

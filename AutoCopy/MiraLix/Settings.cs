@@ -108,7 +108,7 @@ namespace MiraLix
             txtScanTime.Text = Properties.Settings.Default.ScanTime.ToString();
             opAutoCreaCsvPezzo.Checked = Properties.Settings.Default.CreaFileCsvOfPiece;
             opAutoCreaCsvLavoro.Checked = Properties.Settings.Default.CreateFileCsvOfJob;
-            opNoSubFolder.Checked = AutoCopyData.Settings.NoSubFolder1;
+            opNoSubFolder.Checked = AutoCopyData.Settings.NoSubFolder;
             opNoSubFolderCsv.Checked = Properties.Settings.Default.NoSubFolderCsv;
             opExportOnly.Checked = Properties.Settings.Default.DataExportOnly;
             opAutoSendJson.Checked = Properties.Settings.Default.SendFileJson;
@@ -173,7 +173,7 @@ namespace MiraLix
                 }
                 Properties.Settings.Default.CreaFileCsvOfPiece = opAutoCreaCsvPezzo.Checked;
                 Properties.Settings.Default.CreateFileCsvOfJob = opAutoCreaCsvLavoro.Checked;
-                AutoCopyData.Settings.NoSubFolder1 = opNoSubFolder.Checked;
+                AutoCopyData.Settings.NoSubFolder = opNoSubFolder.Checked;
                 Properties.Settings.Default.NoSubFolderCsv = opNoSubFolderCsv.Checked;
                 Properties.Settings.Default.DataExportOnly = opExportOnly.Checked;
                 Properties.Settings.Default.SendFileJson = opAutoSendJson.Checked;

@@ -56,7 +56,7 @@ namespace AutoCopy.Tests
             strumento.Type = DeviceType.PressRight2;
             AutoCopyData.Settings.RootDestinationFolder = "/srv/backup";
             AutoCopyData.Settings.MoveFiles = false;
-            AutoCopyData.Settings.NoSubFolder1 = false;
+            AutoCopyData.Settings.NoSubFolder = false;
             BackupWorker.SaveSettings(toml);
 
             AutoCopyData.Settings = new AutoCopyData.DatiAutoCopy();
@@ -73,7 +73,7 @@ namespace AutoCopy.Tests
             Assert.Equal("", BackupWorker.Instruments[1].MACstring);
             Assert.Equal("/srv/backup", AutoCopyData.Settings.RootDestinationFolder);
             Assert.False(AutoCopyData.Settings.MoveFiles);
-            Assert.False(AutoCopyData.Settings.NoSubFolder1);
+            Assert.False(AutoCopyData.Settings.NoSubFolder);
 
             // An entry with no MAC, folder or name is loaded and saved again.
             File.WriteAllText(toml, "[[Devices.Instrument]]\nPort = \"IP:10.0.0.3\"\n");
