@@ -532,7 +532,7 @@ namespace VelraTia
                                         datiStrumento.MAC = new PhysicalAddress(new byte[4]);
                                     }
                                 if (data["Type"].HasValue)
-                                    datiStrumento.Type = (DeviceType)(int)data["Type"].AsInteger.Value;
+                                    datiStrumento.Type = (DeviceType)data["Type"].AsInteger.Value;
 
                                 // Searching stays until RefreshList sets the real status.
                                 datiStrumento.Status = DeviceStatus.Searching;
