@@ -210,8 +210,8 @@ namespace ZalleRia
                     // block moves on to the next root item in the same call.
                     if (itemsRoot[indexCartelleLavori].IsFolder)
                     {
-                        var sss = "\\" + itemsRoot[indexCartelleLavori].Name;
-                        str = "Reading contents of folder " + sss;
+                        var percorso = "\\" + itemsRoot[indexCartelleLavori].Name;
+                        str = "Reading contents of folder " + percorso;
                         NewStatus?.Invoke(str);
 
                         // The status text uses backslashes for display only; the FTP path is built
@@ -233,8 +233,8 @@ namespace ZalleRia
                         infoBase = new FolderCode(foldersJob[indexCartelleFasi].Name);
                         if (infoBase.valid)
                         {
-                            var sss = "\\" + itemsRoot[indexCartelleLavori].Name + "\\" + foldersJob[indexCartelleFasi].Name;
-                            str = "Reading contents of folder " + sss;
+                            var percorso = "\\" + itemsRoot[indexCartelleLavori].Name + "\\" + foldersJob[indexCartelleFasi].Name;
+                            str = "Reading contents of folder " + percorso;
                             
                             NewStatus?.Invoke(str);
                             // A null result is replaced by an empty list below. An empty itemsJob
@@ -271,7 +271,7 @@ namespace ZalleRia
                 else
                 {
                     // Display path of the current curve, used only in status and console messages.
-                    var sss = "\\" + itemsRoot[indexCartelleLavori].Name + "\\" + foldersJob[indexCartelleFasi].Name + "\\" + itemsJob[indexCurve].Name;
+                    var percorso = "\\" + itemsRoot[indexCartelleLavori].Name + "\\" + foldersJob[indexCartelleFasi].Name + "\\" + itemsJob[indexCurve].Name;
 
                     if (itemsJob[indexCurve].IsFile)
                     {
@@ -282,7 +282,7 @@ namespace ZalleRia
 
                         if (info.valid)
                         {
-                            str = "Copying\n" + sss;
+                            str = "Copying\n" + percorso;
                             NewStatus?.Invoke(str);
 
                             // A successful copy records this root folder as LastFolder. In copy
@@ -291,13 +291,13 @@ namespace ZalleRia
                             // call.
                             if (BackupCurve(info))
                             {
-                                str = "File copy successful " + sss;
+                                str = "File copy successful " + percorso;
                                 Console.WriteLine(str);
                                 LastFolder = itemsRoot[indexCartelleLavori].Name;
                             }
                             else
                             {
-                                str = "File copy failed " + sss;
+                                str = "File copy failed " + percorso;
                                 Console.WriteLine(str);
                                 erroreCopy = true;
                             }
@@ -307,13 +307,13 @@ namespace ZalleRia
                         }
                         else
                         {
-                            str = "The file name is incorrect " + sss;
+                            str = "The file name is incorrect " + percorso;
                             Console.WriteLine(str);
                         }
                     }
                     else
                     {
-                        str = "NON E UN FILE? " + sss;
+                        str = "NON E UN FILE? " + percorso;
                     }
                 }
 
@@ -830,8 +830,8 @@ namespace ZalleRia
             string testFile = Utility.UnisciFolders(Utility.UnisciFolders(CartellaStrumento, path), info.FileName);
             if (File.Exists(testFile))
             {
-                FileInfo pippo = new FileInfo(testFile);
-                if (info.Size == pippo.Length)
+                FileInfo fileLocale = new FileInfo(testFile);
+                if (info.Size == fileLocale.Length)
                 {
                     return true;
                 }
@@ -1048,21 +1048,21 @@ namespace ZalleRia
             FolderCode infoSeriale = new FolderCode(folder);
             for (int i = 0; i < foldersJob.Count; i++)
             {
-                FolderCode tanticaisacaMiciaca = new FolderCode(foldersJob[i].Name);
-                if (tanticaisacaMiciaca.fase == infoSeriale.fase && tanticaisacaMiciaca.ripetizione == infoSeriale.ripetizione)
+                FolderCode infoCartella = new FolderCode(foldersJob[i].Name);
+                if (infoCartella.fase == infoSeriale.fase && infoCartella.ripetizione == infoSeriale.ripetizione)
                 {
-                    if (tanticaisacaMiciaca.number <= 50000)
+                    if (infoCartella.number <= 50000)
                     {
-                        if (tanticaisacaMiciaca.number > trovatoMassimo0)
+                        if (infoCartella.number > trovatoMassimo0)
                         {
-                            trovatoMassimo0 = tanticaisacaMiciaca.number;
+                            trovatoMassimo0 = infoCartella.number;
                         }
                     }
                     else
                     {
-                        if (tanticaisacaMiciaca.number > trovatoMassimo1)
+                        if (infoCartella.number > trovatoMassimo1)
                         {
-                            trovatoMassimo1 = tanticaisacaMiciaca.number;
+                            trovatoMassimo1 = infoCartella.number;
                         }
                     }
                 }
