@@ -285,27 +285,27 @@ namespace BeldeBex
                 // fewer than six fields is ignored.
                 if ((data[0] == Convert.ToByte('A')) || (data[0] == Convert.ToByte('B')))
                 {
-                    string[] ss = System.Text.Encoding.ASCII.GetString(data, 1, data.Length - 1).Split('/');
-                    if (ss.Length >= 6)
+                    string[] fields = System.Text.Encoding.ASCII.GetString(data, 1, data.Length - 1).Split('/');
+                    if (fields.Length >= 6)
                     {
                         // Field 0 is the MAC as dot-separated decimal bytes, so "0.36.119.1.2.3"
                         // becomes 00-24-77-01-02-03. A part outside 0 to 255, or one that is not a
                         // number, throws out of this method to the catch in ScanNetwork.
-                        PhysicalAddress mac = new PhysicalAddress(Array.ConvertAll(ss[0].Split('.'), byte.Parse));
+                        PhysicalAddress mac = new PhysicalAddress(Array.ConvertAll(fields[0].Split('.'), byte.Parse));
                         string ip = Remote.Address.ToString();
-                        bool x = (data[0] == Convert.ToByte('A'));
-                        string s1 = ss[4];
-                        string s2 = ss[5];
+                        bool isTibbo = (data[0] == Convert.ToByte('A'));
+                        string owner = fields[4];
+                        string deviceName = fields[5];
                         // Field 2 is read as firmware only in 'B' replies. Fields 6 and 7 are read
                         // only if present, otherwise 0, and Convert.ToInt16 throws on text or on
                         // values outside -32768 to 32767. Example:
                         // B0.36.119.1.2.3/a/12/c/owner/VP2/5/3 gives Owner "owner", Device VP2,
                         // firmware 12, build 5 and hardware 3.
-                        int s3 = (data[0] == Convert.ToByte('B')) ? Convert.ToInt16(ss[2]) : 0;
-                        int s4 = (ss.Length > 6) ? Convert.ToInt16(ss[6]) : 0;
-                        int s5 = (ss.Length > 7) ? Convert.ToInt16(ss[7]) : 0;
+                        int firmware = (data[0] == Convert.ToByte('B')) ? Convert.ToInt16(fields[2]) : 0;
+                        int build = (fields.Length > 6) ? Convert.ToInt16(fields[6]) : 0;
+                        int hardware = (fields.Length > 7) ? Convert.ToInt16(fields[7]) : 0;
 
-                        LanDeviceInfo info = new LanDeviceInfo(mac, ip, x, s1, s2, s3, s4, s5);
+                        LanDeviceInfo info = new LanDeviceInfo(mac, ip, isTibbo, owner, deviceName, firmware, build, hardware);
                         lock (lockObj)
                         {
                             bool exists = false;
