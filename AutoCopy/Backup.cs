@@ -552,7 +552,7 @@ namespace VelraTia
         /// Appends a timestamped line to AutoCopyLog.txt on the desktop. Any failure to write is
         /// ignored.
         /// </summary>
-        static void MessageBoxDebug(string v)
+        static void AppendDebugLog(string text)
         {
             try
             {
@@ -560,7 +560,7 @@ namespace VelraTia
                     Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
                     "AutoCopyLog.txt");
 
-                string line = $"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] {v}{Environment.NewLine}";
+                string line = $"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] {text}{Environment.NewLine}";
 
                 File.AppendAllText(filePath, line);
             }
