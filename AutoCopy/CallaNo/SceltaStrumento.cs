@@ -301,11 +301,11 @@ namespace CallaNo
 
             if (SerialNumber.Length > 3)
             {
-                string Stringona = SerialNumber.Substring(0, 3);
-                if (Stringona == "MR3") { TipoDevice = "CSQ-Visual"; };
-                if (Stringona == "MR4") { TipoDevice = "TRO AUTOMATION"; };
-                if (Stringona == "MR5") { TipoDevice = "Visual Point"; };
-                if (Stringona == "MR6") { TipoDevice = "Press-Right"; };
+                string Prefisso = SerialNumber.Substring(0, 3);
+                if (Prefisso == "MR3") { TipoDevice = "CSQ-Visual"; };
+                if (Prefisso == "MR4") { TipoDevice = "TRO AUTOMATION"; };
+                if (Prefisso == "MR5") { TipoDevice = "Visual Point"; };
+                if (Prefisso == "MR6") { TipoDevice = "Press-Right"; };
             }
 
             var row = new DataGridViewRow();
