@@ -192,9 +192,9 @@ namespace SelbeTro
                     {
                         // Serial number and instrument name are wrapped in double quotes, and the
                         // result is written bare as OK or KO from ResultOK.
-                        string myLast = pezzo.ResultOK ? "OK" : "KO";
+                        string esito = pezzo.ResultOK ? "OK" : "KO";
                         myLine += "\"" + $"{pezzo.SerialNumber.Trim()}" + "\""
-                            + s + $"{myLast}" + s +
+                            + s + $"{esito}" + s +
                             "\"" + $"{job.InstrumentName}" + "\"";
                     }
                     // In multi-phase jobs the column titled Phase n name receives the curve's
@@ -298,8 +298,8 @@ namespace SelbeTro
                 // elapsed time, X and Y.
                 for (int i = 0; i < pezzo.CurveCount(); i++)
                 {
-                    string readingNpoints = Definizioni.UnitToString(Unit.un_sec);
-                    string myHeader = $"{readingNpoints};{Definizioni.UnitToString(pezzo.Curves[i].UnitX)};{Definizioni.UnitToString(pezzo.Curves[i].UnitY)}";
+                    string timeUnit = Definizioni.UnitToString(Unit.un_sec);
+                    string myHeader = $"{timeUnit};{Definizioni.UnitToString(pezzo.Curves[i].UnitX)};{Definizioni.UnitToString(pezzo.Curves[i].UnitY)}";
                     sw.WriteLine(myHeader);
                     // Time per point in microseconds: point j is written at j*dt/1e6 seconds, so
                     // dt 500 and j 3 give 0.0015. The 0.#### format keeps up to four decimals and
